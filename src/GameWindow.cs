@@ -20,7 +20,7 @@ retry.Click+=async(_,_)=>{if(broken)Application.Restart();else if(!initialized)a
 // The scale update is posted with BeginInvoke so it runs after the DPI change has been handled.
 // The browser is hidden while the window is minimized.
 Load+=(_,_)=>ApplyWindowSize(0,Screen.FromPoint(Cursor.Position));Shown+=async(_,_)=>await Initialize();Resize+=(_,_)=>web.Visible=WindowState!=FormWindowState.Minimized;ResizeEnd+=(_,_)=>ApplyInterfaceScale();DpiChanged+=(_,_)=>BeginInvoke(new System.Action(ApplyInterfaceScale));FormClosing+=ConfirmClose;}
-ToolStripButton Button(string text,System.Action action){var b=new ToolStripButton(text)!;b.Margin=new(3,0,9,0);b.Click+=(_,_)=>action();return b;}
+ToolStripButton Button(string text,System.Action action){var b=new ToolStripButton(text);b.Margin=new(3,0,9,0);b.Click+=(_,_)=>action();return b;}
 static Stream Resource(string name) => System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("RiseAlien.Windows.Assets." + name) ?? throw new InvalidOperationException("A client asset is missing.");
 /// <summary>
 /// Shown and the retry button both call this. While the awaits are pending, initializing stops a
